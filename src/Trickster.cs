@@ -37,6 +37,9 @@ public class Trickster : MonoBehaviour {
 			if (deathAtYPos) {
 				CheckAlt();
 			}
+			if (GetComponent<CharacterMotor>().canControl && Input.GetAxis("Horizontal") != 0) {
+				faceRight = Input.GetAxis("Horizontal") > 0;
+			}
 			// Panic respawns at the last checkpoint at once.
 			if (Input.GetButtonDown("Panic")) {
 				Spawn();
