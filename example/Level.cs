@@ -74,7 +74,6 @@ public static class Level {
 		spider.canJump = false;
 		spider.colliderHeight = 0.8f;
 		spider.colliderRadius = 0.4f;
-		spider.colliderCenter = new Vector3(0f, -0.6f, 0f);
 		MoveStats raven = Form(trickster, "RavenForm", false, "RavenFly", "RavenGlide");
 		raven.maxSpeed = 10f;
 		raven.gravity = 3f;

@@ -78,6 +78,10 @@ public class MusicManager : MonoBehaviour {
 
 	}//update
 
+	void OnLevelWasLoaded(int level) {
+		CheckLevel();
+	}
+
 	//toggle layers with the number keys
 	void TestLayers() {
 

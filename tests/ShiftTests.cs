@@ -112,7 +112,7 @@ public class ShiftTests {
 		Play.Press("Shiftshape");
 		Assert.Equal("SpiderIdle", Play.Clip(trickster, "SpiderForm"));
 		Input.SetAxis("Horizontal", -1f);
-		Engine.Run(0.1f);
+		Engine.Run(0.4f);
 		Assert.Equal("SpiderWalk", Play.Clip(trickster, "SpiderForm"));
 
 		bool fly = false, glide = false;

@@ -9,17 +9,6 @@ public class ZoneTests {
 		return zone;
 	}
 
-	/// <summary>
-	/// A parent with the given tag and a touch trigger child that hands contacts to it.
-	/// </summary>
-	static GameObject Parented(string tag, Vector3 position, Vector3 size) {
-		GameObject parent = Level.Object(tag, position);
-		parent.tag = tag;
-		Zone("Touch", position, size).transform.parent = parent.transform;
-		parent.transform.FindChild("Touch").gameObject.AddComponent<SendCollisionToParent>();
-		return parent;
-	}
-
 	[Fact]
 	public void WomanFormInTheZoneStandsStillAndEndsAfterWomanTimeOrOnInteract() {
 		GameObject trickster = Play.Level1b();
@@ -45,7 +34,7 @@ public class ZoneTests {
 	public void UpdraftLightensTheRavenInsideAndCapsHerRiseOnLeaving() {
 		GameObject trickster = Play.Level1b();
 		CharacterMotor motor = trickster.GetComponent<CharacterMotor>();
-		GameObject draft = Parented("Updraft", new Vector3(-5f, 5f, 0f), new Vector3(4f, 10f, 20f));
+		GameObject draft = Play.Parented("Updraft", new Vector3(-5f, 5f, 0f), new Vector3(4f, 10f, 20f), "Touch");
 		draft.AddComponent<AudioSource>();
 		Updraft updraft = draft.AddComponent<Updraft>();
 		updraft.boost = 5f;
@@ -67,7 +56,7 @@ public class ZoneTests {
 	[Fact]
 	public void MiteMovesWhilePushedAndRunsOnAloneFromConstantPoint() {
 		GameObject trickster = Play.Level1b();
-		GameObject mite = Parented("Mite", new Vector3(0.5f, 1f, 0f), new Vector3(1.5f, 1.5f, 20f));
+		GameObject mite = Play.Parented("Mite", new Vector3(0.5f, 1f, 0f), new Vector3(1.5f, 1.5f, 20f), "Touch");
 		mite.AddComponent<Rigidbody>().useGravity = false;
 		mite.AddComponent<Mite>();
 		Engine.Run(0.1f);
@@ -78,7 +67,7 @@ public class ZoneTests {
 		Engine.Run(0.5f);
 		Assert.Equal(x, mite.transform.position.x);
 
-		GameObject alone = Parented("Mite", new Vector3(30.5f, 1f, 0f), new Vector3(1.5f, 1.5f, 20f));
+		GameObject alone = Play.Parented("Mite", new Vector3(30.5f, 1f, 0f), new Vector3(1.5f, 1.5f, 20f), "Touch");
 		alone.AddComponent<Rigidbody>().useGravity = false;
 		alone.AddComponent<Mite>().constantPoint = 0f;
 		alone.GetComponent<Mite>().stopPoint = 1f;

@@ -219,10 +219,14 @@ namespace UnityEngine {
 					now.Add((a, b));
 				}
 			}
+			// Stay follows Enter on the step an overlap begins, and comes on each step after it.
 			foreach ((Collider a, Collider b) in now) {
-				string message = overlaps.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter";
-				Engine.Send(a.gameObject, message, b);
-				Engine.Send(b.gameObject, message, a);
+				if (!overlaps.Contains((a, b))) {
+					Engine.Send(a.gameObject, "OnTriggerEnter", b);
+					Engine.Send(b.gameObject, "OnTriggerEnter", a);
+				}
+				Engine.Send(a.gameObject, "OnTriggerStay", b);
+				Engine.Send(b.gameObject, "OnTriggerStay", a);
 			}
 			foreach ((Collider a, Collider b) in overlaps) {
 				if (!now.Contains((a, b))) {
