@@ -83,7 +83,10 @@ namespace UnityEngine {
 
 		static void Remove(Object obj) {
 			GameObject go = obj as GameObject;
-			if (go == null) {
+			if (obj.destroyed) {
+				return;
+			}
+			if (ReferenceEquals(go, null)) {
 				((Component)obj).destroyed = true;
 				((Component)obj).gameObject.components.Remove((Component)obj);
 				return;
