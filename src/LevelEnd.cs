@@ -50,8 +50,8 @@ public class LevelEnd : MonoBehaviour {
 	}
 
 	void PrintMetrics() {
-		// The text is built but not used anywhere.
 		string metrics = "--Your Data-- \n \n Finished Level: "+Application.loadedLevelName+"\n TotalTime: "+Global.totalTime+"\n Time to Complete: "+Global.timePlayed+ "\n Number of deaths: "+Global.numDeaths+"\n Time as fox: "+Global.timeAsFox+ " \n Time as spider: "+Global.timeAsSpider+" \n Time as raven: "+Global.timeAsRaven+ " \n ";
+		print(metrics);
 	}
 
 	void ResetMetrics() {

@@ -48,7 +48,12 @@ public class SendCollisionToParent : MonoBehaviour {
 			transform.parent.GetComponent<Hint>().ReactToCollision(obj.transform, "in");
 		}
 		if(transform.parent.gameObject.tag=="Cutscene"){
-			transform.parent.GetComponent<FirstScene>().ReactToCollision(obj.transform);
+			if(transform.parent.GetComponent<Cutscene>()!=null){
+				transform.parent.GetComponent<Cutscene>().ReactToCollision(obj.transform);
+			}
+			else{
+				transform.parent.GetComponent<FirstScene>().ReactToCollision(obj.transform);
+			}
 		}
 	}//OnTriggerEnter
 

@@ -27,10 +27,10 @@ namespace UnityEngine {
 			Random.generator = new System.Random(1);
 		}
 
-		public static void Run(float seconds) {
-			int frames = (int)Math.Round(seconds / 0.02f);
+		public static void Run(float seconds, float frame = 0.02f) {
+			int frames = (int)Math.Round(seconds / frame);
 			for (int i = 0; i < frames; i++) {
-				Frame();
+				Frame(frame);
 			}
 		}
 
