@@ -23,9 +23,9 @@ public static class Play {
 	/// <summary>
 	/// Flat ground, the Trickster at her checkpoint at the origin and the music; no guard.
 	/// </summary>
-	public static GameObject Flat() {
+	public static GameObject Flat(string level = "Level 1b") {
 		Fresh();
-		Application.LoadLevel("Level 1b");
+		Application.LoadLevel(level);
 		Engine.Frame(0f);
 		Level.Ground("Ground", new Vector3(0f, -1f, 0f), new Vector3(100f, 2f, 20f));
 		Level.MusicBox();
