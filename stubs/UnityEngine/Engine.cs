@@ -132,9 +132,10 @@ namespace UnityEngine {
 			return list;
 		}
 
-		static void Broadcast(string message, bool startedOnly, params object[] args) {
-			foreach (MonoBehaviour script in Scripts(startedOnly)) {
-				if (!script.destroyed && (script.started || !startedOnly)) {
+		// With runningOnly, only enabled scripts that have started get the message.
+		static void Broadcast(string message, bool runningOnly, params object[] args) {
+			foreach (MonoBehaviour script in Scripts(runningOnly)) {
+				if (!script.destroyed && (script.started || !runningOnly)) {
 					Invoke(script, message, args);
 				}
 			}
