@@ -115,6 +115,7 @@ public class EndScene : MonoBehaviour {
 
 	void ZoomOut() {
 		Color clearBlack = new Color(0, 0, 0, 0);
+		cam.GetComponent<CameraFade>().StartFade(clearBlack, fadeTime);
 		trickster.position = Vector3.zero;
 
 		Vector3 finalCamOffset = new Vector3(17f, -7f, 0f);

@@ -22,11 +22,7 @@ public class GUIScript : MonoBehaviour {
 		GUI.Label(new Rect(Screen.width/2-100,Screen.height/2-50,400,400),this.message);
 	}
 
-	/// <summary>
-	/// Button-down is read in FixedUpdate, so a press can be missed or read twice depending on the
-	/// physics rate.
-	/// </summary>
-	void FixedUpdate () {
+	void Update () {
 		if(!showHints) {
 			if(Input.GetButtonDown("Pause")) {
 				// The hint text is built when it is shown and cleared when it is hidden.

@@ -67,7 +67,7 @@ public class LevelEnd : MonoBehaviour {
 		if (reportMetrics) {
 			PrintMetrics ();
 		}
-		// The metrics are never reset here, so the counters keep adding up across levels.
+		ResetMetrics ();
 		Application.LoadLevel (target);
 	}
 }

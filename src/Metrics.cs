@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Survives scene loads and adds up play time per form. StartScene and EndScene are left out of
-/// everything but totalTime.
+/// Survives scene loads and adds up play time per form. StartScene, EndScene and MainMenu are left
+/// out of everything but totalTime.
 /// </summary>
 public class Metrics : MonoBehaviour {
 	
@@ -16,7 +16,7 @@ public class Metrics : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (Application.loadedLevelName != "StartScene" && Application.loadedLevelName != "EndScene") {
+		if (Application.loadedLevelName != "StartScene" && Application.loadedLevelName != "EndScene" && Application.loadedLevelName != "MainMenu") {
 			Global.timePlayed += Time.deltaTime;
 			// Throws in any counted scene that has no Trickster.
 			if (GameObject.Find ("Trickster").GetComponent<Shiftshape> ().form == Global.FOX) {

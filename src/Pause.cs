@@ -12,6 +12,7 @@ public class Pause : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		oldColor=RenderSettings.ambientLight;
 		if(GameObject.Find("MusicBox")!=null){
 			music=GameObject.Find("MusicBox").transform;
 		}

@@ -101,20 +101,30 @@ public class SceneTests {
 		GameObject exit = Level.Object("LevelEnd", new Vector3(3f, 1f, 0f));
 		Level.Box(exit, new Vector3(1f, 4f, 20f), true);
 		exit.AddComponent<LevelEnd>().target = "Level 2";
+		Level.Object("Metrics", Vector3.zero).AddComponent<Metrics>();
 		StringWriter output = new StringWriter();
 		TextWriter console = System.Console.Out;
 		System.Console.SetOut(output);
 		try {
+			Play.Press("Panic");
 			Play.Axis("Horizontal", 1f, 1f);
 			Assert.Equal("Level 1b", Application.loadedLevelName);
 			Assert.True(fade.currentColor.a > 0f);
-			Engine.Run(0.6f);
+			for (int i = 0; i < 30 && Application.loadedLevelName == "Level 1b"; i++) {
+				Engine.Frame();
+			}
 		}
 		finally {
 			System.Console.SetOut(console);
 		}
 		Assert.Equal("Level 2", Application.loadedLevelName);
 		Assert.Contains("Finished Level: Level 1b", output.ToString());
+		Assert.Contains("Number of deaths: 1", output.ToString());
+		Level.Trickster(Level.Checkpoint(Vector3.zero).transform);
+		Engine.Frame();
+		Assert.True(Global.timePlayed < 0.05f && Global.timeAsFox < 0.05f);
+		Assert.Equal(0f, Global.numDeaths);
+		Assert.True(Global.totalTime > 1f);
 	}
 
 	[Fact]
@@ -133,6 +143,7 @@ public class SceneTests {
 	public void EndVolumeFliesHerIntoEndSceneWhichRollsTheCreditsAndReturnsToTheMenu() {
 		GameObject trickster = Play.Flat("Boss");
 		Transform cam = Level.Camera(trickster.transform).transform;
+		Level.Object("Metrics", Vector3.zero).AddComponent<Metrics>();
 		TriggerVolume end = Level.Object("End", new Vector3(3f, 1f, 0f)).AddComponent<TriggerVolume>();
 		Level.Box(end.gameObject, new Vector3(1f, 4f, 20f), true);
 		end.endGame = true;
@@ -160,7 +171,11 @@ public class SceneTests {
 		EndScene ending = Level.Object("EndScene", Vector3.zero).AddComponent<EndScene>();
 		ending.blueSky = new Color(0.2f, 0.4f, 1f);
 		ending.greenHills = new Color(0.1f, 0.8f, 0.2f);
-		Engine.Run(12.6f, 0.1f);
+		Engine.Run(1.5f, 0.1f);
+		Assert.InRange(cam.GetComponent<CameraFade>().currentColor.a, 0.3f, 0.7f);
+		Engine.Run(2.5f, 0.1f);
+		Assert.Equal(0f, cam.GetComponent<CameraFade>().currentColor.a);
+		Engine.Run(8.6f, 0.1f);
 		Assert.True(cam.camera.orthographicSize > 100f);
 		Engine.Run(1.1f, 0.1f);
 		Assert.True(GameObject.Find("Sun").GetComponent<Renderer>().enabled);
@@ -170,8 +185,11 @@ public class SceneTests {
 		Assert.Equal(1f, GameObject.Find("MusicTrack8").GetComponent<AudioSource>().volume);
 		Assert.True(credits.GetComponent<Renderer>().enabled);
 		Assert.Equal("Credits", Play.Clip(credits));
-		Engine.Run(49f, 0.1f);
+		Engine.Run(46f, 0.1f);
+		Assert.Equal(Color.black, cam.GetComponent<CameraFade>().currentColor);
+		Engine.Run(3f, 0.1f);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Engine.Frame();
 		Assert.Null(GameObject.Find("Trickster"));
 		Assert.Null(GameObject.Find("Main Camera"));
 		Assert.Null(GameObject.Find("MusicBox"));

@@ -82,14 +82,14 @@ public class ScreenTests {
 			screen.AddComponent<PauseScreen>();
 		}
 		QuitWatch watch = Level.Object("Watch", Vector3.zero).AddComponent<QuitWatch>();
+		Color light = new Color(0.5f, 0.6f, 0.1f, 1f);
+		RenderSettings.ambientLight = light;
 		Engine.Run(0.5f);
+		Assert.Equal(light, RenderSettings.ambientLight);
 		Renderer keyboard = cam.FindChild("PauseScreenKeyboard").renderer;
 		Assert.False(keyboard.enabled);
 		Play.Press("Quit");
 		Assert.False(watch.quit);
-		// Unpaused, Pause keeps the light at its last saved colour, so a scene's light is set here.
-		Color light = new Color(0.5f, 0.6f, 0.1f, 1f);
-		RenderSettings.ambientLight = light;
 		Play.Press("Pause");
 		Assert.True(Global.paused);
 		Assert.Equal(0f, Time.timeScale);
@@ -120,7 +120,7 @@ public class ScreenTests {
 
 	[Fact]
 	public void ControlsTextShowsOnPauseAndHidesOnTheNext() {
-		Play.Fresh();
+		Play.Level1b();
 		Level.Object("GUI", Vector3.zero).AddComponent<GUIScript>();
 		Engine.Frame();
 		Assert.Equal("", GUI.lastLabel);
