@@ -384,6 +384,7 @@ public class Guard : MonoBehaviour {
 		}
 		startTalkTime = Time.time;
 		wordBubble.GetComponent<WordBubble> ().TurnOn (bubbleLife);
+		bubbleOn = true;
 	}
 
 	private void HaveConvo() {

@@ -117,7 +117,7 @@ public class SpiderBridge : MonoBehaviour {
 				spriteFlipped = true;
 			}
 		}
-		else if (startPoint == spikeR.position) {
+		else if (startPoint == spikeR.position && trickster.GetComponent<Trickster>().faceRight) {
 			trickster.FindChild("SpiderForm").localScale = new Vector3(-trickster.FindChild("SpiderForm").localScale.x,
 			                                                           trickster.FindChild("SpiderForm").localScale.y,
 			                                                           trickster.FindChild("SpiderForm").localScale.z);

@@ -52,8 +52,8 @@ public class WomanZone : MonoBehaviour {
 	}
 	
 	void StartWoman(){
-		inUse = true;
 		trickster.GetComponent<Shiftshape>().ShiftFoxWoman();
+		inUse = trickster.GetComponent<Shiftshape>().form == Global.WOMAN;
 		
 		if (womanTime > 0){
 			startTime = Time.time;

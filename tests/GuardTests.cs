@@ -98,7 +98,7 @@ public class GuardTests {
 		Assert.False(Play.Shown(bubbleB));
 		Engine.Run(1.1f);
 		Assert.False(Play.Shown(bubbleA));
-		Engine.Run(2.6f);
+		Engine.Run(1f);
 		Assert.False(Play.Shown(bubbleA));
 		Assert.True(Play.Shown(bubbleB));
 	}

@@ -76,6 +76,15 @@ public class SpiderTests {
 		Play.Press("Interact");
 		Engine.Run(0.5f);
 		Assert.Equal(32f, trickster.transform.position.x, 1);
+
+		Bridge(out trickster);
+		BecomeSpider(trickster, new Vector3(32f, 1f, 0f));
+		Play.Axis("Horizontal", -1f, 0.1f);
+		Play.Press("Interact");
+		Engine.Run(0.5f);
+		Assert.True(trickster.transform.FindChild("SpiderForm").localScale.x > 0f);
+		Engine.Run(0.6f);
+		Assert.Equal(24f, trickster.transform.position.x, 3);
 	}
 
 	[Fact]

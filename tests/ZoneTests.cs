@@ -14,7 +14,12 @@ public class ZoneTests {
 		GameObject trickster = Play.Level1b();
 		WomanZone zone = Zone("WomanZone", new Vector3(0f, 1f, 0f), new Vector3(4f, 4f, 20f)).AddComponent<WomanZone>();
 		zone.womanTime = 1f;
+		Input.SetButton("Jump", true);
 		Engine.Run(0.2f);
+		Input.SetButton("Jump", false);
+		Play.Press("Interact");
+		Assert.Equal(Global.FOX, trickster.GetComponent<Shiftshape>().form);
+		Engine.Run(1.5f);
 		Play.Press("Interact");
 		Assert.Equal(Global.WOMAN, trickster.GetComponent<Shiftshape>().form);
 		Play.Axis("Horizontal", 1f, 0.5f);
