@@ -544,6 +544,7 @@ public class Guard : MonoBehaviour {
 		if (Physics.Raycast (raycastStart.position, direction, out raycastHit, direction.magnitude, mask)) {
 			if (raycastHit.collider.tag == "Trickster") {
 				huntingTrickster = true;
+				walkingBack = false;
 			} else {
 				if (huntingTrickster) {
 					walkingBack = true;

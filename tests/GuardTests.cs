@@ -25,6 +25,13 @@ public class GuardTests {
 		Engine.Run(2f);
 		Assert.Equal(50f, guard.transform.position.x, 2);
 		Assert.Equal(0f, guard.rigidbody.velocity.x);
+		trickster.transform.position = new Vector3(44f, 1f, 0f);
+		Engine.Run(1.1f);
+		Assert.Equal("Walk", Play.Clip(sprite));
+		guard.faceRight = true;
+		trickster.transform.position = guard.transform.position + new Vector3(5f, 0f, 0f);
+		Engine.Run(0.1f);
+		Assert.Equal(10f, guard.rigidbody.velocity.x);
 	}
 
 	[Fact]
