@@ -37,15 +37,15 @@ public class SpiderWall : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// With no child points, the path is just start and end. With children, climbPoints keeps
+	/// With no child points, the path is just bottom and top. With children, climbPoints keeps
 	/// whatever list is already set.
 	/// </summary>
 	void SetClimbPoints () {
 		if (climbPointHolder.childCount == 0) {
 			// there are no climb points, define them as the top and bottom of the cliff
 			climbPoints = new List<Transform>();
-			climbPoints.Add(start);
-			climbPoints.Add(end);
+			climbPoints.Add(transform.FindChild("SW_bottom"));
+			climbPoints.Add(transform.FindChild("SW_top"));
 		}
 	}
 

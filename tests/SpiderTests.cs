@@ -42,6 +42,13 @@ public class SpiderTests {
 		Assert.Equal(0f, Mathf.Abs(Mathf.Abs(spider.rotation.eulerAngles.z - 180f) - 180f), 2);
 		Assert.Equal(0.3f, Vibrate.lowFreq);
 		Assert.True(Vibrate.startTime > 1f);
+		Engine.Run(0.2f);
+		Play.Press("Interact");
+		Engine.Run(0.3f);
+		Assert.True(trickster.transform.position.y > 4f && trickster.transform.position.y < 6f);
+		Engine.Run(0.8f);
+		Assert.Equal(4.2f, trickster.transform.position.x, 3);
+		Assert.True(trickster.transform.position.y < 1.1f);
 	}
 
 	static GameObject Bridge(out GameObject trickster) {
