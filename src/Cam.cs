@@ -111,7 +111,7 @@ public class Cam : MonoBehaviour {
 
 	void FollowGuy() {
 		Vector3 target = GetNextPosition();
-		Vector3 current = transform.position;
+		Vector3 current = transform.position - tempOffset;
 		// u is the fraction of the gap closed per fixed step, so 0.1 closes 10% each step.
 		cameraPos = Vector3.Lerp(current, target, u);
 	}
@@ -127,7 +127,7 @@ public class Cam : MonoBehaviour {
 			cameraPos = new Vector3(cameraPos.x + camHoriz, cameraPos.y + camVert, cameraPos.z);
 		} else {
 			// Without following, the look offset is taken from the current position.
-			cameraPos = new Vector3(transform.position.x + camHoriz, transform.position.y + camVert, transform.position.z);
+			cameraPos = new Vector3(transform.position.x - tempOffset.x + camHoriz, transform.position.y - tempOffset.y + camVert, transform.position.z - tempOffset.z);
 		}
 	}
 
@@ -136,7 +136,7 @@ public class Cam : MonoBehaviour {
 	/// leads by 1 unit. z keeps the camera's own value.
 	/// </summary>
 	Vector3 GetNextPosition() {
-		Vector3 nextPosition = transform.position;
+		Vector3 nextPosition = transform.position - tempOffset;
 		Vector3 velocity = trackMe.GetComponent<CharacterMotor>().netVelocity;
 		velocity *= lookAhead;
 		nextPosition.x = trackMe.position.x + velocity.x;

@@ -147,9 +147,8 @@ public class ZoneTests {
 		volume.offsetZoom = 2f;
 		volume.offsetDelay = 0.1f;
 		volume.interpTime = 0.5f;
-		// The offset is added on top of each eased step, so the camera settles offset / u away.
 		Engine.Run(2f);
-		Assert.Equal(51f, cam.position.y, 0);
+		Assert.Equal(6f, cam.position.y, 1);
 		Assert.Equal(16f, cam.camera.orthographicSize, 2);
 		Play.Axis("Horizontal", 1f, 1f);
 		Engine.Run(2f);
@@ -161,7 +160,10 @@ public class ZoneTests {
 		Engine.Run(1f);
 		Play.Axis("Horizontal", 1f, 1f);
 		Engine.Run(2f);
-		Assert.Equal(51f, cam.position.y, 0);
+		Assert.Equal(6f, cam.position.y, 1);
+		cam.GetComponent<Cam>().canFollow = false;
+		Engine.Run(1f);
+		Assert.Equal(6f, cam.position.y, 1);
 	}
 
 	[Fact]
