@@ -86,6 +86,7 @@ public class SendCollisionToParent : MonoBehaviour {
 		// A real exit by the Trickster clears active, so CheckExit will not send a second exit.
 		if(obj.tag=="Trickster"){
 			active=false;
+			trickster=obj.transform;
 			Exit();
 		}
 		else{
@@ -111,8 +112,7 @@ public class SendCollisionToParent : MonoBehaviour {
 	}//OnTriggerExit
 
 	void Exit() {
-		// trickster is set only by a stay event, so Exit must not run before a Trickster has
-		// stayed.
+		// trickster is set by a stay event, or by the Trickster's own exit.
 		GameObject trick=trickster.gameObject;
 		if(transform.parent.gameObject.tag=="SpiderWall") {
 			transform.parent.GetComponent<SpiderWall>().ReactToCollision(trick.transform, "out", transform);		
