@@ -46,6 +46,8 @@ public class Updraft : MonoBehaviour {
 				// Rebuilt from the raven's base gravity on each call, so the lift does not add up.
 				// Example: gravity 10 and boost 1 gives 9.
 				obj.GetComponent<CharacterMotor>().movement.gravity = oldGrav - boost;
+			}else if (obj.tag == "Trickster"){
+				prevForm = obj.GetComponent<Shiftshape>().form;
 			}
 		}else if (type == "out"){
 			if (obj.tag == "Trickster" && obj.GetComponent<Shiftshape>().form == Global.RAVEN){

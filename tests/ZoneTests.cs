@@ -53,6 +53,15 @@ public class ZoneTests {
 		Assert.Equal(-2f, motor.movement.gravity);
 		Assert.True(draft.GetComponent<AudioSource>().isPlaying);
 		Assert.True(motor.movement.velocity.y > 0f);
+		Shiftshape shiftshape = trickster.GetComponent<Shiftshape>();
+		shiftshape.resetVelOnRaven = false;
+		Play.Press("Glide");
+		Play.Press("Glide");
+		Assert.Equal(Global.RAVEN, shiftshape.form);
+		Assert.True(motor.movement.velocity.y >= 0f);
+		shiftshape.resetVelOnRaven = true;
+		Play.Press("Glide");
+		Play.Press("Glide");
 		Engine.Run(0.5f);
 		Assert.Equal(3f, motor.movement.gravity);
 		Assert.True(motor.movement.velocity.y <= 0.5f);
