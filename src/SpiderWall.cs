@@ -49,7 +49,7 @@ public class SpiderWall : MonoBehaviour {
 		}
 	}
 
-	void FixedUpdate () {
+	void Update () {
 		if (!Global.paused) {
 			if (alreadyClimbing) {
 				Climb();

@@ -73,11 +73,11 @@ public class TriggerVolume: MonoBehaviour{
 
 	}
 	
-	void FixedUpdate(){
+	void Update(){
 		CheckExit();
 		
 		//is in interactable trigger coll & interacts
-		if (canInteract && Input.GetButtonDown("Interact") && !locked){
+		if (canInteract && Input.GetButtonDown("Interact") && !locked && !Global.paused){
 			Interact();
 		}
 		

@@ -18,7 +18,7 @@ public class WomanZone : MonoBehaviour {
 	}
 	
 	// Update is called once per frame
-	void FixedUpdate () {
+	void Update () {
 		if (!Global.paused){
 			//is not woman
 			if (!inUse){
