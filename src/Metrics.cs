@@ -37,8 +37,8 @@ public class Metrics : MonoBehaviour {
 		
 		string fileName = "Metrics_"+date;
 		string metrics = "--Your Data-- \n \n TotalTime: "+Global.totalTime+"\n Time to Complete: "+Global.timePlayed+ "\n Number of deaths: "+Global.numDeaths+"\n Time as fox: "+Global.timeAsFox+ " \n Time as spider: "+Global.timeAsSpider+" \n Time as raven: "+Global.timeAsRaven+ " \n ";
-		// This writes into Assets\Metrics, relative to the working directory; it throws if that
-		// folder is missing.
+		// This writes into Assets\Metrics, relative to the working directory, made if missing.
+		System.IO.Directory.CreateDirectory("Assets\\Metrics");
 		System.IO.FileStream fs = System.IO.File.Create("Assets\\Metrics\\"+fileName+".txt");
 		fs.Close();
 		System.IO.StreamWriter writer = new System.IO.StreamWriter("Assets\\Metrics\\"+fileName+".txt");
