@@ -58,17 +58,17 @@ public class Cutscene : MonoBehaviour
     {
         // currentShot is already advanced by SetPos, so the leg into shot n uses interpTime[n-1].
         float t = (Time.time - this.startTime) / this.interpTime[this.currentShot - 1];
-        bool flag = false;
+        bool end = false;
         if (t >= 1f)
         {
-            flag = true;
+            end = true;
             t = 1f;
         }
-        Vector3 vector = Vector3.Lerp(this.startPos, this.endPos, t);
+        Vector3 pos = Vector3.Lerp(this.startPos, this.endPos, t);
         // Only x and y follow the path. The camera's z stays as it was.
-        this.cam.position = new Vector3(vector.x, vector.y, this.cam.position.z);
+        this.cam.position = new Vector3(pos.x, pos.y, this.cam.position.z);
         this.cam.camera.orthographicSize = Mathf.Lerp(this.startSize, this.endSize, t);
-        if (flag)
+        if (end)
         {
             this.moving = false;
             if (this.currentShot == this.target.Length)
