@@ -145,7 +145,7 @@ public class EndScene : MonoBehaviour {
 		waitTime = sunGrowTime;
 		GameObject musicBox = GameObject.Find("MusicBox");
 		if (musicBox != null) {
-			float tracks = musicBox.GetComponent<MusicManager>().mx_layer.Length;
+			int tracks = musicBox.GetComponent<MusicManager>().mx_layer.Length;
 			for (int i=0; i<tracks; i++) {
 				musicBox.GetComponent<MusicManager>().ChangeLayer(i, 1f, sunGrowTime);
 			}

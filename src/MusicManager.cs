@@ -36,10 +36,7 @@ public class MusicManager : MonoBehaviour {
 			newsong.name="MusicTrack"+i;
 			musicObject.Add(newsong);
 
-			// The constructed AudioSource is discarded; only the component returned by
-			// AddComponent is kept.
-			AudioSource newmusic=new AudioSource();
-			newmusic=musicObject[i].AddComponent<AudioSource>();
+			AudioSource newmusic=musicObject[i].AddComponent<AudioSource>();
 			mx_audiosource.Add(newmusic);
 
 			// A pan level of 0 makes the track play as 2D sound, so its volume does not depend on

@@ -205,10 +205,8 @@ public class Shiftshape : MonoBehaviour {
 	/// </summary>
 	public void SetStats () {
 		GetComponent<Trickster>().Poof("shift");
-		Transform shapeTD = null;
-		shapeTD = guise[form];
 
-		MoveStats shapeStats = shapeTD.GetComponent<MoveStats>();
+		MoveStats shapeStats = guise[form].GetComponent<MoveStats>();
 		CharacterMotor tricksterStats = GetComponent<CharacterMotor>();
 		tricksterStats.canControl = shapeStats.canMove;
 		tricksterStats.movement.maxForwardSpeed = shapeStats.maxSpeed;
