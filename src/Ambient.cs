@@ -59,9 +59,7 @@ public class Ambient : MonoBehaviour {
 
 	void Tween() {
 		float t = (Time.time - startTime) / length;
-		bool end = false;
 		if (t >= 1) {
-			end = true;
 			// Clamp so the last frame lands exactly on endColor instead of overshooting it.
 			t = 1;
 		}

@@ -67,10 +67,6 @@ public class Vibrate : MonoBehaviour {
 	}
 	
 	void SetPlayerIndex(){
-		float startTime = Time.time;
-		string prin;
-		string change = "out";
-		
 		if (!playerIndexSet || !prevState.IsConnected){
 			bool foundController = false;
 			// Checks indices 0 to 3. If several pads are connected, the last one found (highest
@@ -86,12 +82,6 @@ public class Vibrate : MonoBehaviour {
 
 			// Reports whether any pad was found during this scan.
 			Global.controllerIn = foundController;
-			
-			if (foundController){
-				change = "in ";
-			}else{
-				change = "out ";
-			}
 		}
 	}
 
