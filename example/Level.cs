@@ -130,7 +130,7 @@ public static class Level {
 		GameObject musicBox = Object("MusicBox", Vector3.zero);
 		MusicManager music = musicBox.AddComponent<MusicManager>();
 		music.mx_layer = new AudioClip[9];
-		for (int i = 0; i < 9; i++) {
+		for (int i = 0; i < music.mx_layer.Length; i++) {
 			music.mx_layer[i] = Clip("Layer" + i);
 		}
 		return musicBox;
