@@ -113,24 +113,23 @@ public class SendCollisionToParent : MonoBehaviour {
 
 	void Exit() {
 		// trickster is set by a stay event, or by the Trickster's own exit.
-		GameObject trick=trickster.gameObject;
 		if(transform.parent.gameObject.tag=="SpiderWall") {
-			transform.parent.GetComponent<SpiderWall>().ReactToCollision(trick.transform, "out", transform);		
+			transform.parent.GetComponent<SpiderWall>().ReactToCollision(trickster, "out", transform);		
 		}
 		if(transform.parent.gameObject.tag=="SpiderTrap") {
-			transform.parent.GetComponent<SpiderTrap>().ReactToCollision(trick.transform, "out", transform);		
+			transform.parent.GetComponent<SpiderTrap>().ReactToCollision(trickster, "out", transform);		
 		}
 		if(transform.parent.gameObject.tag=="SpiderBridge") {
-			transform.parent.GetComponent<SpiderBridge>().ReactToCollision(trick.transform, "out", transform);		
+			transform.parent.GetComponent<SpiderBridge>().ReactToCollision(trickster, "out", transform);		
 		}
 		if(transform.parent.gameObject.tag=="Updraft"){
-			transform.parent.GetComponent<Updraft>().ReactToCollision(trick.transform, "out", transform);
+			transform.parent.GetComponent<Updraft>().ReactToCollision(trickster, "out", transform);
 		}
 		if(transform.parent.gameObject.tag=="Mite") {
-			transform.parent.GetComponent<Mite>().ReactToCollision("out", trick.transform);		
+			transform.parent.GetComponent<Mite>().ReactToCollision("out", trickster);		
 		}
 		if(transform.parent.gameObject.tag=="Hint"){
-			transform.parent.GetComponent<Hint>().ReactToCollision(trick.transform, "out");
+			transform.parent.GetComponent<Hint>().ReactToCollision(trickster, "out");
 		}
 	}//Exit
 
